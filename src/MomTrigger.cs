@@ -19,8 +19,8 @@ namespace DeathLoop
                 isTriggered = true;
                 GameManager.Instance.disableAction = true;
                 GameManager.Instance.player.ResetPlayer();
-                // This throws if no Ghost remains in the scene at this point.
-                FindFirstObjectByType<Ghost>().Disappear();
+                // No ghost remains when the jump scare killed the player after it appeared.
+                FindFirstObjectByType<Ghost>()?.Disappear();
                 ConversationManager.Instance.StartSequence("Mom");
                 // Loops while DOMoveX covers the 1.5 seconds, then Hug replaces it.
                 GameManager.Instance.player.anim.state.SetAnimation(0, "Run_to_Hug", true);
