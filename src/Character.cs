@@ -25,7 +25,7 @@ namespace DeathLoop
         public float crawlMultiple = 0.5f;
         public float jumpForce = 10;
         public float dashSpeed = 12;
-        public float dashCooldown = 1;
+        public float dashCooldown = 1.5f;
         public Vector2 sizeOrigin, offsetOrigin;
         public bool isDash, isCanDash = true, isCrawl, isStun, isDead;
 
