@@ -29,7 +29,7 @@ namespace DeathLoop
         public Vector2 sizeOrigin, offsetOrigin;
         public bool isDash, isCanDash = true, isCrawl, isStun, isDead;
 
-        protected virtual void Awake()
+        private void Awake()
         {
             state = new State(this, anim);
             originSpeed = speed;

@@ -98,7 +98,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -131,7 +130,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentT; set => SetParent(value); }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.GetEnumerator();
         public Vector3 lossyScale => parentT ? Vector3.Scale(parentT.lossyScale, localScale) : localScale;
 
@@ -142,7 +140,7 @@ namespace UnityEngine
             set => localPosition = parentT ? Vector3.Scale(value - parentT.position, Vector3.Inverse(parentT.lossyScale)) : value;
         }
 
-        public void SetParent(Transform p)
+        internal void SetParent(Transform p)
         {
             if (parentT) parentT.children.Remove(this);
             else Engine.roots.Remove(go);
