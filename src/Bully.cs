@@ -75,11 +75,11 @@ namespace DeathLoop
             isCanAction = false;
             currentSpeed = startSpeed;
             SetState("Block", false);
+            // Targets this bully so Stand can cancel the resume.
             DOVirtual.DelayedCall(timeStopBlock, () =>
             {
-                // Brings the chase back after a block, even after Stand ran during the delay.
                 isCanAction = true;
-            });
+            }).SetTarget(this);
         }
 
         public void SetState(string animName, bool isLoop = true)
@@ -110,6 +110,7 @@ namespace DeathLoop
         {
             isCanAction = false;
             currentSpeed = 0;
+            this.DOKill();
             CancelInvoke("PlayAloSound");
             SetState("Idle");
         }

@@ -51,7 +51,8 @@ namespace DeathLoop
         }
         public void Hide()
         {
-            txtContent.DOKill();
+            // Completes a reveal still running, so its ShowFull stops the typing sound.
+            txtContent.DOKill(true);
             container.SetActive(false);
         }
     }

@@ -84,15 +84,16 @@ namespace DeathLoop
             currentSpeed = minSpeed;
             SetState("Ghost_Scare");
             // The ghost resumes on its own after timeStopLight seconds; a second bulb hit in that
-            // window queues another resume.
+            // window queues another resume. Disappear cancels them.
             DOVirtual.DelayedCall(timeStopLight, () =>
             {
                 isCanAction = true;
-            });
+            }).SetTarget(this);
         }
 
         public void Disappear()
         {
+            this.DOKill();
             isCanAction = false;
             isDead = true;
             ghostAnim.FadeOutSpine().OnComplete(() =>

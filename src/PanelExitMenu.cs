@@ -9,6 +9,7 @@ namespace DeathLoop
     public class PanelExitMenu : MonoBehaviour
     {
         private bool isTurnOn;
+        private bool wasDisabled;
         public GameObject panelMenu;
 
         public void CheckStateMenu()
@@ -27,8 +28,13 @@ namespace DeathLoop
         {
             isTurnOn = value;
             panelMenu.SetActive(value);
-            // Closing always sets disableAction false, whatever had disabled it before.
-            GameManager.Instance.disableAction = value;
+            if (value)
+            {
+                wasDisabled = GameManager.Instance.disableAction;
+            }
+            // Closing gives back a lock a scripted scene held when the menu opened, unless the
+            // scene has lifted it since.
+            GameManager.Instance.disableAction = value || (wasDisabled && GameManager.Instance.disableAction);
         }
     }
 }

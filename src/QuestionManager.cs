@@ -51,6 +51,11 @@ namespace DeathLoop
         public void CreateAnswer()
         {
             txtQuestion.text = currentQuestion.questionContent;
+            // Removes the answer rows left from the previous question.
+            foreach (Transform old in gridSave)
+            {
+                Destroy(old.gameObject);
+            }
             foreach (var ans in currentQuestion.answers)
             {
                 Instantiate(answerPrefab, gridSave).GetComponent<AnswerUI>().Init(ans);

@@ -169,10 +169,15 @@ namespace DG.Tweening
             DOTween.To(() => transform.position.x, x => transform.position = new Vector3(x, transform.position.y, transform.position.z), endValue, duration)
                 .SetTarget(transform);
 
-        public static int DOKill(this Component target)
+        // complete runs each tween to its end first, calling its OnComplete.
+        public static int DOKill(this Component target, bool complete = false)
         {
             var killed = DOTween.active.Where(t => ReferenceEquals(t.target, target)).ToList();
-            killed.ForEach(t => t.killed = true);
+            killed.ForEach(t =>
+            {
+                if (complete) t.Tick(float.PositiveInfinity);
+                t.killed = true;
+            });
             return killed.Count;
         }
     }

@@ -28,7 +28,10 @@ namespace DeathLoop.Tests
         [Fact]
         public void MenuButtonTogglesThePauseMenuAndTheLock()
         {
-            Enter(1, 1);
+            Enter(1, 0);
+            Run("click Menu", "click Menu");
+            Assert.True(Gm.disableAction);
+            Converse();
             var pause = Find<PanelExitMenu>().panelMenu;
             Run("click Menu", "hold D 1");
             Assert.True(pause.activeSelf);
@@ -49,7 +52,9 @@ namespace DeathLoop.Tests
             Run("click At school");
             Assert.Contains("answer wrong", Log);
             Assert.False(panel.activeSelf);
-            Run("ask Q1", "click In a dream");
+            Run("ask Q1");
+            Assert.Equal(3, Gm.questionManager.gridSave.childCount);
+            Run("click In a dream");
             Assert.Contains("answer right", Log);
         }
 

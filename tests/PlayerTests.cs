@@ -97,6 +97,11 @@ namespace DeathLoop.Tests
             Run("press Space");
             Assert.Equal((1, 1), (started, ended));
             Assert.False(box.container.activeSelf);
+            Talk.StartSequence("CV4");
+            Run("wait 0.5");
+            Talk.EndSequence();
+            Assert.False(box.isRunning);
+            Assert.True(Log.LastIndexOf("stop typing") > Log.LastIndexOf("play typing"));
         }
 
         [Fact]
