@@ -59,13 +59,12 @@ namespace DeathLoop
         private void OnDrawGizmosSelected()
         {
             Gizmos.color = Color.green;
-            // Names are swapped, but the four lines still outline the rectangle.
-            Vector3 topLeft = new Vector3(topRight.x, downLeft.y, downLeft.z);
-            Vector3 downRight = new Vector3(downLeft.x, topRight.y, downLeft.z);
-            Gizmos.DrawLine(downLeft, topLeft);
-            Gizmos.DrawLine(topLeft, topRight);
-            Gizmos.DrawLine(topRight, downRight);
-            Gizmos.DrawLine(downRight, downLeft);
+            Vector3 downRight = new Vector3(topRight.x, downLeft.y, downLeft.z);
+            Vector3 topLeft = new Vector3(downLeft.x, topRight.y, downLeft.z);
+            Gizmos.DrawLine(downLeft, downRight);
+            Gizmos.DrawLine(downRight, topRight);
+            Gizmos.DrawLine(topRight, topLeft);
+            Gizmos.DrawLine(topLeft, downLeft);
         }
     }
 
