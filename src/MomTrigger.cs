@@ -51,22 +51,20 @@ namespace DeathLoop
 
         private Tween SetLight()
         {
-            // The starting value is overwritten right away by beginValue 3.5.
-            float valueTest = 0.25f;
-            float beginValue = 3.5f;
-            // Third argument is the target 3.5 and the fourth is the duration, so light goes up to
-            // 3.5 over 3 seconds.
-            float endValue = 3f;
+            // Ramps from the house's dim 0.25 up to 3.5 over 3 seconds.
+            float value = 0.25f;
+            float endValue = 3.5f;
+            float duration = 3f;
 
             // Hàm này trả về trực tiếp Tween
             return DOTween.To(
-                () => valueTest,
-                x => valueTest = x,
-                beginValue,
-                endValue
+                () => value,
+                x => value = x,
+                endValue,
+                duration
             )
             .OnUpdate(() => {
-                GameManager.Instance.globalLight.intensity = valueTest;
+                GameManager.Instance.globalLight.intensity = value;
             })
             .SetEase(Ease.Linear);
         }

@@ -54,7 +54,7 @@ namespace DeathLoop
                                     SoundManager.Instance.PlaySfx("trans");
                                     // The mask fragment only moves once the light ramp finishes,
                                     // and the map completes 3 s after that.
-                                    V().OnComplete(() =>
+                                    SetLight().OnComplete(() =>
                                     {
                                         GameManager.Instance.maskCanvas.SetFrag(1);
                                         DOVirtual.DelayedCall(3f, () =>
@@ -106,16 +106,15 @@ namespace DeathLoop
         /// <summary>
         /// Ramps the global light linearly from 1 to 3.5 over 3 s; at 1.5 s the intensity is 2.25.
         /// </summary>
-        private Tween V()
+        private Tween SetLight()
         {
             float value = 1f;
             float endValue = 3.5f;
             float duration = 3f;
-            var v1 = DOTween.To(() => value, x => value = x, endValue, duration).OnUpdate(() =>
+            return DOTween.To(() => value, x => value = x, endValue, duration).OnUpdate(() =>
             {
                 GameManager.Instance.globalLight.intensity = value;
             }).SetEase(Ease.Linear);
-            return v1;
         }
     }
 }
