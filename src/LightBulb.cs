@@ -91,8 +91,7 @@ namespace DeathLoop
             // excludes the max.
             EffectManager.Instance.CreatedEffect($"GhostOffLight{Random.Range(1, 3)}", transform.position);
 
-            string e = "light_off";
-            SoundManager.Instance.PlaySfx(e);
+            SoundManager.Instance.PlaySfx("light_off");
 
             // Ends dark with no collider; only a later Switch turns it on again.
             SetState(false, false);
